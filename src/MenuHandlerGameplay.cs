@@ -170,6 +170,7 @@ public class MenuHandlerGameplay : MonoBehaviour
     }
     public void ShowLeaderBoardUI()
     {
+        Social.ShowLeaderboardUI();
     }
     public void MainMenu()
     {

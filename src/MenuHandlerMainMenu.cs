@@ -308,6 +308,11 @@ public class MenuHandlerMainMenu : MonoBehaviour
         musicSource.PlayOneShot(NextSound);
         PlayerPrefs.SetInt("CarIndex", carIndex);
     }
+    // The garage's select button passes the car the showroom shows.
+    public void SelectCar()
+    {
+        SelectCar(Showroom.Instance.carIndex);
+    }
     // Selecting level during the menu navigation
     public void SelectScene(string selectedLevelIndex)
     {
@@ -338,19 +343,23 @@ public class MenuHandlerMainMenu : MonoBehaviour
         }
     }
     // Graphic settings
+    // Lens flares are stored for the garage camera and the play scenes, on high quality only.
     public void LowGraphics()
     {
-
+        QualitySettings.SetQualityLevel(0);
+        PlayerPrefs.SetInt("LensFlares", 0);
     }
 
     public void MedGraphics()
     {
-
+        QualitySettings.SetQualityLevel(1);
+        PlayerPrefs.SetInt("LensFlares", 0);
     }
 
     public void HighGraphics()
     {
-
+        QualitySettings.SetQualityLevel(2);
+        PlayerPrefs.SetInt("LensFlares", 1);
     }
 
     public void EarnVirtualItem(bool successful)
