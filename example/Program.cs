@@ -140,6 +140,8 @@ public static class Host
                 .Concat(script.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Select(p => p.Name + " " + Value(p.GetValue(script))));
             Console.WriteLine("  " + script.GetType().Name + ": " + string.Join(", ", members));
         }
+        foreach (Animator animator in g.components.OfType<Animator>())
+            Console.WriteLine("  Animator: " + (animator.enabled ? "enabled" : "disabled") + (animator.state == null ? "" : ", playing " + animator.state));
     }
 
     static string Value(object value) => value switch
@@ -147,6 +149,7 @@ public static class Host
         Object o => o ? o.name : "none",
         Array array => "[" + string.Join(" ", array.Cast<object>().Select(Value)) + "]",
         float f => f.ToString("0.##", CultureInfo.InvariantCulture),
+        LayerMask mask => mask.value.ToString(),
         null => "none",
         _ => value.ToString()
     };
