@@ -94,8 +94,9 @@ namespace UnityEngine
         {
             hitInfo = default;
             float nearest = maxDistance;
+            Vector3 unit = direction.normalized;
             foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
-                if ((layerMask & (1 << box.gameObject.layer)) != 0 && box.Hit(origin, direction.normalized, out float distance) && distance <= nearest)
+                if ((layerMask & (1 << box.gameObject.layer)) != 0 && box.Hit(origin, unit, out float distance) && distance <= nearest)
                 {
                     nearest = distance;
                     hitInfo.transform = box.transform;
@@ -109,17 +110,17 @@ namespace UnityEngine
                 if (!body.isKinematic)
                     body.transform.position += body.velocity * deltaTime;
             BoxCollider[] boxes = Object.FindObjectsOfType<BoxCollider>();
+            Rigidbody[] bodies = boxes.Select(box => box.GetComponent<Rigidbody>()).ToArray();
             for (int i = 0; i < boxes.Length; i++)
                 for (int j = i + 1; j < boxes.Length; j++)
                 {
                     BoxCollider a = boxes[i], b = boxes[j];
-                    Rigidbody bodyA = a.GetComponent<Rigidbody>(), bodyB = b.GetComponent<Rigidbody>();
-                    if (bodyA == null && bodyB == null)
+                    if (bodies[i] == null && bodies[j] == null)
                         continue;
                     if (!a.Overlaps(b))
                         touching.Remove((a, b));
                     else if (touching.Add((a, b)))
-                        Touch(a, b, bodyA, bodyB);
+                        Touch(a, b, bodies[i], bodies[j]);
                 }
         }
 
