@@ -46,6 +46,7 @@ public static class Host
             switch (words[0])
             {
                 case "click":
+                    Engine.Starts();
                     Click(rest);
                     Engine.Frame();
                     break;

@@ -8,7 +8,7 @@ public class MenuTests
     [Fact]
     public void EnableMenuShowsOnePanelAndBackWalksOutToTheExitPanel()
     {
-        Menu();
+        Menu(0);
         Run("click MenuHandlerMainMenu.EnableMenu GameModesPanel");
         Assert.True(Obj("GameModesPanel").activeSelf);
         Assert.False(Obj("MainMenuPanel").activeSelf);

@@ -23,14 +23,14 @@ static class Play
     }
 
     // A first start of the game with nothing saved, in the main menu.
-    public static void Menu()
+    public static void Menu(int frames = 30)
     {
         PlayerPrefs.DeleteAll();
         Engine.quitted = false;
         Input.held.Clear();
         AdsManager.Instance.fullScreenAd = null;
         Host.Start();
-        Run("frames 30");
+        Run("frames " + frames);
     }
 
     // From the menu into a scene with a car, as the stage and select buttons do.
