@@ -13,6 +13,7 @@ public class MenuTests
         Assert.True(Obj("GameModesPanel").activeSelf);
         Assert.False(Obj("MainMenuPanel").activeSelf);
         Assert.True(Obj("BackBtn").activeSelf);
+        Assert.True(Obj("ShopBtn").activeSelf && Obj("CoinsBar").activeSelf);
         Assert.False(Obj("PlayBtn").activeSelf);
         Run("click MenuHandlerMainMenu.EnableMenu HighwayStagesPanel", "click MenuHandlerMainMenu.SelectScene Desert_Highway",
             "click MenuHandlerMainMenu.EnableMenu selectVehicleMenu", "click MenuHandlerMainMenu.ShowroomMenu");
