@@ -25,6 +25,8 @@ public class Oil : MonoBehaviour
         {
             return;
         }
+        // A skid still running is stopped, so the new one times the 2 seconds and restores.
+        StopCoroutine("Slip");
         StartCoroutine("Slip");
 
 
@@ -32,15 +34,15 @@ public class Oil : MonoBehaviour
 
     /// <summary>
     /// Sets every player wheel's sideways stiffness to targetSlip for 2 seconds, then restores each
-    /// one's own value.
+    /// one's own value, recorded before the first of overlapping skids lowered it.
     /// </summary>
     IEnumerator Slip()
     {
         GameObject player = GameObject.FindGameObjectWithTag("Player");
         wheelColliders = player.GetComponentsInChildren<WheelCollider>();
-        // The arrays are rebuilt on each call, so a second trigger during a skid records the
-        // already lowered stiffness as the value to restore.
-        defaultSlips = new float[wheelColliders.Length];
+        bool skidding = defaultSlips != null;
+        if (!skidding)
+            defaultSlips = new float[wheelColliders.Length];
         frictionCurves = new WheelFrictionCurve[wheelColliders.Length];
       
         // Acceleration mode ignores mass, so the spin is the same for any car.
@@ -48,7 +50,8 @@ public class Oil : MonoBehaviour
 
         for (int i = 0; i < wheelColliders.Length; i++)
         {
-            defaultSlips[i] = wheelColliders[i].sidewaysFriction.stiffness;
+            if (!skidding)
+                defaultSlips[i] = wheelColliders[i].sidewaysFriction.stiffness;
             // WheelFrictionCurve is a struct: the copy is changed and then written back, since
             // changing the property in place does nothing.
             frictionCurves[i] = wheelColliders[i].sidewaysFriction;
@@ -64,5 +67,6 @@ public class Oil : MonoBehaviour
             wheelColliders[i].GetComponent<RCCWheelSkidmarks>().oilMarks = false;
 
         }
+        defaultSlips = null;
     }
 }

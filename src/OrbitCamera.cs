@@ -54,13 +54,13 @@ public class OrbitCamera : MonoBehaviour
     }
 
     /// <summary>
-    /// Wraps the angle by one turn only when it is outside ±360, then clamps it to [min, max].
+    /// Wraps the angle into ±180 (eulerAngles reports 0..360), then clamps it to [min, max].
     /// </summary>
     static float ClampAngle(float angle, float min, float max)
     {
-        if (angle < -360F)
+        if (angle < -180F)
             angle += 360F;
-        if (angle > 360F)
+        if (angle > 180F)
             angle -= 360F;
         return Mathf.Clamp(angle, min, max);
     }

@@ -140,7 +140,7 @@ public class SceneVehicleSpawner : MonoBehaviour
 
                 // ForceMode.Acceleration ignores mass, so every car gets the same push of 250
                 // whatever its weight.
-                _playerInstantiatedCar.GetComponent<Rigidbody>().AddRelativeForce(_playerInstantiatedCar.transform.forward * 250, ForceMode.Acceleration);    //Giving some startup force to player vehicle in the beginning
+                _playerInstantiatedCar.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * 250, ForceMode.Acceleration);    //Giving some startup force to player vehicle in the beginning
 
                 // Highway mode needs both a Rigidbody and an RCCCarControllerV2 on the prefab.
                 _playerInstantiatedCar.GetComponent<RCCCarControllerV2>().highwayMode = true;           //Increasing the vehicle max speed

@@ -110,6 +110,7 @@ public class MenuTests
     public void GarageSpawnsTheShownCarCyclesAndOrbitsIt()
     {
         Menu();
+        Obj("showroomCamera").transform.rotation = Quaternion.Euler(-10, 0, 0);
         Run("click MenuHandlerMainMenu.ShowroomMenu");
         Assert.Equal("Sahin", Car.name);
         Assert.False(Car.GetComponent<RCCCarControllerV2>().canControl);
@@ -127,6 +128,7 @@ public class MenuTests
         Car.transform.rotation = Quaternion.Euler(0, 70, 0);
         Run("frames 10");
         Assert.Equal(10f, (camera.position - Car.transform.position).magnitude, 3);
+        Assert.True(camera.forward.y > 0f);
         Assert.NotEqual(before.x, camera.position.x);
         Transform projector = Obj("Shadow projector").transform;
         Assert.Equal(-1f, projector.forward.y, 3);

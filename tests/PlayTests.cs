@@ -196,6 +196,13 @@ public class PlayTests
         Run("frames 90");
         Assert.Equal(1f, wheel.sidewaysFriction.stiffness);
         Assert.False(wheel.GetComponent<RCCWheelSkidmarks>().oilMarks);
+
+        Car.transform.position = new Vector3(0, 0, 76);
+        Run("frames 10");
+        Assert.True(wheel.GetComponent<RCCWheelSkidmarks>().oilMarks);
+        Car.transform.position = new Vector3(0, 0, 76);
+        Run("frames 120");
+        Assert.Equal(1f, wheel.sidewaysFriction.stiffness);
     }
 
     [Fact]
