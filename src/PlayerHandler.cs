@@ -329,7 +329,7 @@ public class PlayerHandler : MonoBehaviour {
 
     void TakenPointsLabel(int points) {
 
-        GameObject x = Instantiate(takenPointsLabel, MenuHandlerGameplay.Instance.gameplayCanvas.transform.position, Quaternion.identity) as GameObject;
+        GameObject x = Instantiate(takenPointsLabel, MenuHandlerGameplay.Instance.gameplayCanvas.transform.position, Quaternion.identity);
         x.transform.SetParent(MenuHandlerGameplay.Instance.gameplayCanvas.transform);
         x.GetComponentInChildren<Text>().text = points.ToString();
     }
@@ -411,7 +411,7 @@ public class PlayerHandler : MonoBehaviour {
     }
 
     void NearMissPoints() {
-        GameObject x = (GameObject)Instantiate(takenPointsLabel, canvas.transform.position, Quaternion.identity);
+        GameObject x = Instantiate(takenPointsLabel, canvas.transform.position, Quaternion.identity);
         x.transform.SetParent(MenuHandlerGameplay.Instance.gameplayCanvas.transform);
         x.GetComponentInChildren<Text>().text = "100";
         // Each near miss is worth a flat 100 coins, matching the label text.
@@ -441,7 +441,7 @@ public class PlayerHandler : MonoBehaviour {
                     PlayerPrefs.SetInt("VillageHighScoe", totalCoins);
                     MenuHandlerGameplay.Instance.BestScoreImg.enabled = true;
                 }
-                MenuHandlerGameplay.Instance.highScorelabel.text = PlayerPrefs.GetInt("VillageHighScoe").ToString(); ;
+                MenuHandlerGameplay.Instance.highScorelabel.text = PlayerPrefs.GetInt("VillageHighScoe").ToString();
                 break;
 
             case "Desert_Highway":
@@ -450,7 +450,7 @@ public class PlayerHandler : MonoBehaviour {
                     PlayerPrefs.SetInt("DesertHighScoe", totalCoins);
                     MenuHandlerGameplay.Instance.BestScoreImg.enabled = true;
                 }
-                MenuHandlerGameplay.Instance.highScorelabel.text = PlayerPrefs.GetInt("DesertHighScoe").ToString(); ;
+                MenuHandlerGameplay.Instance.highScorelabel.text = PlayerPrefs.GetInt("DesertHighScoe").ToString();
                 break;
 
             case "Jungle_Highway":
@@ -459,7 +459,7 @@ public class PlayerHandler : MonoBehaviour {
                     PlayerPrefs.SetInt("JungleHighScoe", totalCoins);
                     MenuHandlerGameplay.Instance.BestScoreImg.enabled = true;
                 }
-                MenuHandlerGameplay.Instance.highScorelabel.text = PlayerPrefs.GetInt("JungleHighScoe").ToString(); ;
+                MenuHandlerGameplay.Instance.highScorelabel.text = PlayerPrefs.GetInt("JungleHighScoe").ToString();
                 break;
 
             case "Helicopter":
@@ -469,7 +469,7 @@ public class PlayerHandler : MonoBehaviour {
                     PlayerPrefs.SetInt("HeliHighScoe", totalCoins);
                     MenuHandlerGameplay.Instance.BestScoreImg.enabled = true;
                 }
-                MenuHandlerGameplay.Instance.highScorelabel.text = PlayerPrefs.GetInt("HeliHighScoe").ToString();; ;
+                MenuHandlerGameplay.Instance.highScorelabel.text = PlayerPrefs.GetInt("HeliHighScoe").ToString();
                break;
 
         }
@@ -547,7 +547,7 @@ public class PlayerHandler : MonoBehaviour {
     }
 
     public IEnumerator GameWin() {
-        MagicBox magixBox = FindObjectOfType(typeof(MagicBox)) as MagicBox;
+        MagicBox magixBox = FindObjectOfType<MagicBox>();
 
         introCam.SetActive(true);
         magixBox.gameObject.SendMessage("AnimateBox");

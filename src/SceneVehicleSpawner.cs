@@ -49,7 +49,6 @@ public class SceneVehicleSpawner : MonoBehaviour
         Time.timeScale = 1.2f;                  //I decided that the game's time will go, a little faster to engage the player :)
         Application.targetFrameRate = 50;       //Limitting the frames per second for performance
 
-        playerCars = new GameObject[VehicleList.Instance.playerCars.Length]; //Playercars array is going to contain vehicle we want which is already assigned in VehicleList
         playerCars = VehicleList.Instance.playerCars;                        //Assigining the playerCars
         carCamera = FindObjectOfType<VehicleCamera>();                          //caching the camera
         lightShaft = Resources.Load("LightShaft", typeof(GameObject)) as GameObject; //Assignin the light prefab
@@ -68,7 +67,7 @@ public class SceneVehicleSpawner : MonoBehaviour
     /// <param name="carIndex"></param>
     void Spawn(int carIndex)
     {
-        GameObject _playerInstantiatedCar = (GameObject)Instantiate(playerCars[carIndex], transform.position, transform.rotation); //Storaging vehicle
+        GameObject _playerInstantiatedCar = Instantiate(playerCars[carIndex], transform.position, transform.rotation); //Storaging vehicle
 
         TrailRenderer[] _tireTrails = _playerInstantiatedCar.GetComponentsInChildren<TrailRenderer>();                              //if vehicle has tiretrails
         Light[] _vehicleLights = _playerInstantiatedCar.GetComponentsInChildren<Light>();                                                  //if vehicle has lights

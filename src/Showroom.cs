@@ -37,7 +37,6 @@ public class Showroom : MonoBehaviour
 
     void Start()
     {
-        playerCars = new GameObject[VehicleList.Instance.playerCars.Length];    //defining the vehicle array
         playerCars = VehicleList.Instance.playerCars;    //here we assign the vehicles to the array
 
 
@@ -106,7 +105,7 @@ public class Showroom : MonoBehaviour
             Destroy(currentCar);  //if there is a vehicle in a showroom, destroy it
         }
 
-        currentCar = (GameObject)Instantiate(playerCars[carIndex], spawnTransform.position, spawnTransform.rotation); //spawn at the predefined place
+        currentCar = Instantiate(playerCars[carIndex], spawnTransform.position, spawnTransform.rotation); //spawn at the predefined place
 
         // Without DontRequireReceiver, Unity logs an error if the spawned prefab has no
         // DisableController handler.
