@@ -314,12 +314,12 @@ public class MenuHandlerMainMenu : MonoBehaviour
         SelectCar(Showroom.Instance.carIndex);
     }
     // Selecting level during the menu navigation
-    public void SelectScene(string selectedLevelIndex)
+    public void SelectScene(string sceneName)
     {
         musicSource.PlayOneShot(NextSound);
         // This is stored in PlayerPrefs rather than a field, so StartScene and Back both read the
         // last selection.
-        PlayerPrefs.SetString("SceneIndex", selectedLevelIndex);
+        PlayerPrefs.SetString("SceneIndex", sceneName);
     }
 
     // strating the level with car transition by calling coroutine

@@ -329,9 +329,9 @@ public class PlayerHandler : MonoBehaviour {
 
     void TakenPointsLabel(int points) {
 
-        GameObject x = Instantiate(takenPointsLabel, MenuHandlerGameplay.Instance.gameplayCanvas.transform.position, Quaternion.identity);
-        x.transform.SetParent(MenuHandlerGameplay.Instance.gameplayCanvas.transform);
-        x.GetComponentInChildren<Text>().text = points.ToString();
+        GameObject label = Instantiate(takenPointsLabel, MenuHandlerGameplay.Instance.gameplayCanvas.transform.position, Quaternion.identity);
+        label.transform.SetParent(MenuHandlerGameplay.Instance.gameplayCanvas.transform);
+        label.GetComponentInChildren<Text>().text = points.ToString();
     }
 
     void CheckNearMiss() {
@@ -411,9 +411,9 @@ public class PlayerHandler : MonoBehaviour {
     }
 
     void NearMissPoints() {
-        GameObject x = Instantiate(takenPointsLabel, canvas.transform.position, Quaternion.identity);
-        x.transform.SetParent(MenuHandlerGameplay.Instance.gameplayCanvas.transform);
-        x.GetComponentInChildren<Text>().text = "100";
+        GameObject label = Instantiate(takenPointsLabel, canvas.transform.position, Quaternion.identity);
+        label.transform.SetParent(MenuHandlerGameplay.Instance.gameplayCanvas.transform);
+        label.GetComponentInChildren<Text>().text = "100";
         // Each near miss is worth a flat 100 coins, matching the label text.
         totalCoins += 100;
     }
@@ -477,11 +477,11 @@ public class PlayerHandler : MonoBehaviour {
     }
     public void GiveCoinsToPlayer()
     {
-        int g = PlayerPrefs.GetInt("PlayerCoins");
+        int savedCoins = PlayerPrefs.GetInt("PlayerCoins");
 
         // Pays out overSpeedCoins that have not been banked yet. The float sum is truncated, so
         // 120 coins plus 7.9 pays 127.
-        PlayerPrefs.SetInt("PlayerCoins", (int)(g + totalCoins + overSpeedCoins));
+        PlayerPrefs.SetInt("PlayerCoins", (int)(savedCoins + totalCoins + overSpeedCoins));
     }
 
     /// <summary>
@@ -547,10 +547,10 @@ public class PlayerHandler : MonoBehaviour {
     }
 
     public IEnumerator GameWin() {
-        MagicBox magixBox = FindObjectOfType<MagicBox>();
+        MagicBox magicBox = FindObjectOfType<MagicBox>();
 
         introCam.SetActive(true);
-        magixBox.gameObject.SendMessage("AnimateBox");
+        magicBox.gameObject.SendMessage("AnimateBox");
         // Kinematic freezes the car while the win camera animation plays.
         playerRigid.isKinematic = true;
         introCam.GetComponent<Animator>().enabled = true;

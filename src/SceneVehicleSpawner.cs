@@ -109,9 +109,9 @@ public class SceneVehicleSpawner : MonoBehaviour
                     carCamera.reverseCam = _playerInstantiatedCar.GetComponent<VehicleCameraConfig>().reverseCam;
                 }
 
-                // Index 8 hides the object named Platforms when the scene has one. Every other
-                // index leaves it as it is.
-                if (carIndex == 8)                    //if buggy is the vehicle we are using, deactivate platforms in the Ghazier Town
+                // The Monster hides the object named Platforms when the scene has one. Every other
+                // car leaves it as it is.
+                if (carIndex == (int)VehicleList.Vehicle_List.Monster)                    //if buggy is the vehicle we are using, deactivate platforms in the Ghazier Town
                 {
                     if (GameObject.Find("Platforms"))
                     {
